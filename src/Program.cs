@@ -14,9 +14,9 @@ namespace DocIO_MergeDocument
     {
         static void Main(string[] args)
         {
-            // The document is opened from a fixed path, so the program fails on a machine without
-            // that file.
-            WordDocument document = new WordDocument(@"C:\dev\temp\syncfusion\GenerateWord_Console\Data\DocIO_Result-definitiv.docx");
+            // The document is the first command-line argument; without one, the fixed path is opened.
+            string path = args.Length > 0 ? args[0] : @"C:\dev\temp\syncfusion\GenerateWord_Console\Data\DocIO_Result-definitiv.docx";
+            WordDocument document = new WordDocument(path);
 
             //Create an instance of DocToPDF converter
             DocToPDFConverter converter = new DocToPDFConverter();
@@ -31,6 +31,10 @@ namespace DocIO_MergeDocument
             // Saving leaves the position at the end, so it is rewound before anything reads the
             // PDF bytes.
             ms.Position = 0; //return to start of stream
+
+            //Write the PDF beside the document, of the same name with the extension .pdf
+            using (FileStream pdfFile = File.Create(Path.ChangeExtension(path, ".pdf")))
+                ms.CopyTo(pdfFile);
         }
 
         /// <summary>
