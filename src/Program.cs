@@ -80,8 +80,8 @@ namespace DocIO_MergeDocument
             arrayList.Add(objDataEntry);
 
             DataTable superTable = ds.Tables["Supers"];
-            string sSuperChld = superTable.ParentRelations[0].ChildColumns[0].ColumnName + " = %EmployeePayslip." + superTable.ParentRelations[0].ParentColumns[0].ColumnName + "%";
-            objDataEntry = new DictionaryEntry("Supers", sSuperChld);
+            string sSuperChild = superTable.ParentRelations[0].ChildColumns[0].ColumnName + " = %EmployeePayslip." + superTable.ParentRelations[0].ParentColumns[0].ColumnName + "%";
+            objDataEntry = new DictionaryEntry("Supers", sSuperChild);
             arrayList.Add(objDataEntry);
 
             DataTable accrualTable = ds.Tables["Accruals"];
